@@ -1,0 +1,43 @@
+using UnityEngine;
+
+namespace Analytics
+{
+	public class MonoSingleton<T> : MonoBehaviour where T : MonoBehaviour
+	{
+		private static T s_Instance = null;
+		private static bool s_IsDestroyed = false;
+ 
+		public static T Instance
+		{
+			get
+			{
+				if (s_IsDestroyed)
+				{
+					return null;
+				}
+				
+				if(s_Instance == null)
+				{
+					s_Instance = FindObjectOfType(typeof(T)) as T;
+					if (s_Instance == null)  
+					{
+						GameObject go = new GameObject();
+						go.name = typeof(T).Name;
+						DontDestroyOnLoad(go);
+						s_Instance = go.AddComponent(typeof(T)) as T;
+					}
+				}
+				return s_Instance;
+			}
+		}
+ 
+		protected virtual void OnDestroy()
+		{
+			if(s_Instance) {
+				Destroy(s_Instance);
+			}
+			s_Instance = null;		
+			s_IsDestroyed = true;
+		}
+	}
+}

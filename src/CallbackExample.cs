@@ -1,0 +1,17 @@
+using UnityEngine;
+
+public class CallbackExample : MonoBehaviour
+{
+    void PlaySound(string volume)
+    {
+        Debug.Log("called back");
+        GetComponent<AudioSource>().volume = float.Parse(volume);
+        GetComponent<AudioSource>().Play();
+    }
+
+    void ChangeToYellow()
+    {
+        GetComponent<Renderer>().material.color = Color.yellow;
+    }
+
+}
