@@ -120,6 +120,7 @@ public class MainMenuScript : MonoBehaviour
     public void quit()
     {
         SoundManagerScript.buttonAudioSource.Play();
+        Application.Quit();
     }
 
 

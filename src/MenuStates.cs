@@ -1,0 +1,5 @@
+public enum MenuStates
+{
+    MAINMENU,
+    PRIVATEMENU
+}
