@@ -277,6 +277,28 @@ public class FlurryController : MonoBehaviour
                                        string param7Name, string param7Value,
                                        string param8Name, string param8Value, bool onlyFirst = false)
     {
+        bool doPost = true;
+        if (onlyFirst)
+        {
+            if (PlayerPrefs.GetInt(eId.ToString(),0)==0)
+            {
+                PlayerPrefs.SetInt(eId.ToString(), 1);
+            }
+            else
+            {
+                doPost = false;
+            }
+        }
+        if (doPost)
+        {
+            string responseBool = FlurryInstance.LogEvent(eId.ToString(),
+            new System.Collections.Generic.Dictionary<string, string>() { { param1Name, param1Value },
+            { param2Name, param2Value }, { param3Name, param3Value },
+            { param4Name, param4Value }, { param5Name, param5Value },
+            { param6Name, param6Value }, { param7Name, param7Value },
+            { param8Name, param8Value } }).ToString();
+            StopAllCoroutines();
+        }
     }
 
     IEnumerator PostFlurryEventStatus(string eventStr, string successStr, string paramStr)
@@ -288,5 +310,10 @@ public class FlurryController : MonoBehaviour
 
     public void PostFirstEvent(EventID eId)
     {
+        if (PlayerPrefs.GetInt(eId.ToString(),0)==0)
+        {
+            PlayerPrefs.SetInt(eId.ToString(), 1);
+            PostEvent(eId);
+        }
     }
 }

@@ -129,7 +129,7 @@ public class GameManager : MonoBehaviour {
         }
         set
         {
-            dailyBonus = 0;
+            dailyBonus = value;
         }
     }
     void Start()
@@ -283,7 +283,7 @@ public class GameManager : MonoBehaviour {
 
     public void UpdateMyTurn()
     {
-        if (playVibration)
+        if (PlayVibration)
         {
             Handheld.Vibrate();
         }

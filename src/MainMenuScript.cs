@@ -53,6 +53,7 @@ public class MainMenuScript : MonoBehaviour
     {
         if (popupOpen)
             return;
+        menuSelected = MenuStates.PRIVATEMENU;
         backButton.gameObject.SetActive(true);
         MainMenu.SetActive(false);
         OfflineMenu.SetActive(false);
@@ -60,6 +61,7 @@ public class MainMenuScript : MonoBehaviour
     }
     public void BackToMainMenu()
     {
+        menuSelected = MenuStates.MAINMENU;
         backButton.gameObject.SetActive(false);
         MainMenu.SetActive(true);
         OfflineMenu.SetActive(false);
@@ -93,6 +95,9 @@ public class MainMenuScript : MonoBehaviour
         {
             return;
         }
+
+        SoundManagerScript.buttonAudioSource.Play();
+        StartCoroutine(GameManager.Instance.PlayInstant());
     }
 
     public void OfflineButtonBarClick(int num)
