@@ -16,7 +16,7 @@ namespace UnityEngine
 {
     public static class Engine
     {
-        public const double Step = 0.1;
+        const double Step = 0.1;
         internal static readonly List<GameObject> objects = new List<GameObject>();
         static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
         static readonly List<Coroutine> routines = new List<Coroutine>();
@@ -82,7 +82,7 @@ namespace UnityEngine
             }
             foreach (MonoBehaviour b in live.Where(b => b && b.gameObject.activeInHierarchy))
                 Call(b, "Update");
-            routines.RemoveAll(r => !r.owner || !r.owner.gameObject.activeInHierarchy);
+            StopDeadCoroutines();
             foreach (Coroutine r in routines.ToList())
                 if (routines.Contains(r) && r.frame < frame && r.ready())
                     Resume(r);
@@ -199,6 +199,9 @@ namespace UnityEngine
             return r;
         }
 
+        // Coroutines stop when their object is destroyed or deactivated.
+        internal static void StopDeadCoroutines() => routines.RemoveAll(r => !r.owner || !r.owner.gameObject.activeInHierarchy);
+
         internal static void StopCoroutines(MonoBehaviour owner) => routines.RemoveAll(r => ReferenceEquals(r.owner, owner));
 
         static void Resume(Coroutine r)
@@ -277,6 +280,7 @@ namespace UnityEngine
         {
             activeSelf = value;
             Engine.Awake(this);
+            Engine.StopDeadCoroutines();
         }
 
         public Component AddComponent(Type type)
@@ -334,11 +338,7 @@ namespace UnityEngine
         Transform parentTransform;
         public Vector3 localScale = new Vector3(1f, 1f, 1f);
 
-        public Transform parent
-        {
-            get => parentTransform;
-            set => SetParent(value);
-        }
+        public Transform parent => parentTransform;
 
         public void SetParent(Transform newParent, bool worldPositionStays = true)
         {
