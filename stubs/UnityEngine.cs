@@ -73,7 +73,7 @@ namespace UnityEngine
                 Load(op.scene);
                 op.isDone = true;
             }
-            List<MonoBehaviour> live = objects.Where(g => g.activeInHierarchy && !g.Root.asset)
+            List<MonoBehaviour> live = objects.Where(g => g.InScene)
                 .SelectMany(g => g.components.OfType<MonoBehaviour>()).Where(b => b.awoken).ToList();
             foreach (MonoBehaviour b in live.Where(b => !b.started))
             {
@@ -137,7 +137,7 @@ namespace UnityEngine
         // Awake, once, on each script of an active object in the scene and its active children.
         internal static void Awake(GameObject g)
         {
-            if (building || !g.activeInHierarchy || g.Root.asset)
+            if (building || !g.InScene)
                 return;
             foreach (MonoBehaviour b in g.components.OfType<MonoBehaviour>().Where(b => !b.awoken).ToList())
             {
@@ -243,7 +243,7 @@ namespace UnityEngine
         public static void DontDestroyOnLoad(Object target) => ((target as Component)?.gameObject ?? (GameObject)target).Root.kept = true;
 
         public static Object FindObjectOfType(Type type) =>
-            Engine.objects.Where(g => g.activeInHierarchy && !g.Root.asset).SelectMany(g => g.components).FirstOrDefault(type.IsInstanceOfType);
+            Engine.objects.Where(g => g.InScene).SelectMany(g => g.components).FirstOrDefault(type.IsInstanceOfType);
 
         public static T Instantiate<T>(T original) where T : Object
         {
@@ -267,6 +267,8 @@ namespace UnityEngine
         public GameObject gameObject => this;
         public bool activeInHierarchy => activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
         internal GameObject Root => transform.parent == null ? this : transform.parent.gameObject.Root;
+        // Active and in the scene, not part of a prefab.
+        internal bool InScene => activeInHierarchy && !Root.asset;
 
         public GameObject(string name = "New Game Object")
         {
@@ -297,10 +299,10 @@ namespace UnityEngine
         public T[] GetComponents<T>() => components.OfType<T>().ToArray();
 
         public static GameObject Find(string name) =>
-            Engine.objects.FirstOrDefault(g => g.name == name && g.activeInHierarchy && !g.Root.asset);
+            Engine.objects.FirstOrDefault(g => g.name == name && g.InScene);
 
         public static GameObject[] FindGameObjectsWithTag(string tag) =>
-            Engine.objects.Where(g => g.tag == tag && g.activeInHierarchy && !g.Root.asset).ToArray();
+            Engine.objects.Where(g => g.tag == tag && g.InScene).ToArray();
 
         public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
         {
