@@ -203,7 +203,7 @@ public class GameManager : MonoBehaviour {
     {
         yield return null;
         Utilities.Log("in play instant");
-        gType = "instant";
+        gType = GameConstants.GAME_TYPE_INSTANT;
         CGP = true;
         AsyncOperation async = SceneManager.LoadSceneAsync("Game");
         async.allowSceneActivation = true;
@@ -214,7 +214,7 @@ public class GameManager : MonoBehaviour {
     {
         yield return null;
         Utilities.Log("in play Offline");
-        gType = "offline";
+        gType = GameConstants.GAME_TYPE_OFFLINE;
         AsyncOperation async = SceneManager.LoadSceneAsync("Game");
         async.allowSceneActivation = true;
         yield return async;
