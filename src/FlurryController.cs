@@ -153,9 +153,9 @@ public class FlurryController : MonoBehaviour
 
     public void PostEvent(EventID eId, string param1Name, string param1Value, string param2Name, string param2Value)
     {
-        string responseBool = FlurryInstance.LogEvent(eId.ToString(),
+        FlurryInstance.LogEvent(eId.ToString(),
             new System.Collections.Generic.Dictionary<string, string>() { { param1Name, param1Value },
-            { param2Name, param2Value } }).ToString();
+            { param2Name, param2Value } });
         StopAllCoroutines();
     }
 
@@ -177,9 +177,9 @@ public class FlurryController : MonoBehaviour
         }
         if (doPost)
         {
-            string responseBool = FlurryInstance.LogEvent(eId.ToString(),
+            FlurryInstance.LogEvent(eId.ToString(),
             new System.Collections.Generic.Dictionary<string, string>() { { param1Name, param1Value },
-            { param2Name, param2Value }, { param3Name, param3Value } }).ToString();
+            { param2Name, param2Value }, { param3Name, param3Value } });
             StopAllCoroutines();
         }
     }
@@ -203,10 +203,10 @@ public class FlurryController : MonoBehaviour
         }
         if (doPost)
         {
-            string responseBool = FlurryInstance.LogEvent(eId.ToString(),
+            FlurryInstance.LogEvent(eId.ToString(),
             new System.Collections.Generic.Dictionary<string, string>() { { param1Name, param1Value },
             { param2Name, param2Value }, { param3Name, param3Value },
-            { param4Name, param4Value } }).ToString();
+            { param4Name, param4Value } });
             StopAllCoroutines();
         }
     }
@@ -231,10 +231,10 @@ public class FlurryController : MonoBehaviour
         }
         if (doPost)
         {
-            string responseBool = FlurryInstance.LogEvent(eId.ToString(),
+            FlurryInstance.LogEvent(eId.ToString(),
             new System.Collections.Generic.Dictionary<string, string>() { { param1Name, param1Value },
             { param2Name, param2Value }, { param3Name, param3Value },
-            { param4Name, param4Value }, { param5Name, param5Value } }).ToString();
+            { param4Name, param4Value }, { param5Name, param5Value } });
             StopAllCoroutines();
         }
     }
@@ -259,11 +259,11 @@ public class FlurryController : MonoBehaviour
         }
         if (doPost)
         {
-            string responseBool = FlurryInstance.LogEvent(eId.ToString(),
+            FlurryInstance.LogEvent(eId.ToString(),
             new System.Collections.Generic.Dictionary<string, string>() { { param1Name, param1Value },
             { param2Name, param2Value }, { param3Name, param3Value },
             { param4Name, param4Value }, { param5Name, param5Value },
-            { param6Name, param6Value } }).ToString();
+            { param6Name, param6Value } });
             StopAllCoroutines();
         }
     }
@@ -291,12 +291,12 @@ public class FlurryController : MonoBehaviour
         }
         if (doPost)
         {
-            string responseBool = FlurryInstance.LogEvent(eId.ToString(),
+            FlurryInstance.LogEvent(eId.ToString(),
             new System.Collections.Generic.Dictionary<string, string>() { { param1Name, param1Value },
             { param2Name, param2Value }, { param3Name, param3Value },
             { param4Name, param4Value }, { param5Name, param5Value },
             { param6Name, param6Value }, { param7Name, param7Value },
-            { param8Name, param8Value } }).ToString();
+            { param8Name, param8Value } });
             StopAllCoroutines();
         }
     }
