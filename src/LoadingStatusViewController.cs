@@ -46,9 +46,7 @@ public class LoadingStatusViewController : MonoBehaviour
         // one second and brings the centre text back.
         onlineTextCentre.gameObject.SetActive(false);
         gameObject.SetActive(true);
-        int maxDisplayTime = 0;
         yield return new WaitForSeconds(1f);
-        maxDisplayTime++;
         gameObject.SetActive(false);
         onlineTextCentre.gameObject.SetActive(true);
     }

@@ -164,15 +164,13 @@ public class Utilities
 
     public static int UnixTimeNow(int plusSeconds = 0)
     {
-        var time = (int)(System.DateTime.UtcNow.Subtract(new System.DateTime(1970, 1, 1))).TotalSeconds + plusSeconds;
-        return time;
+        return (int)(System.DateTime.UtcNow.Subtract(new System.DateTime(1970, 1, 1))).TotalSeconds + plusSeconds;
 
     }
 
     public static string GetStringWithOutChar(string input, string replace, string with = "")
     {
-        string res = input.Replace(replace, with);
-        return res;
+        return input.Replace(replace, with);
     }
 
     public static System.DateTime UnixTimeStampToDateTime(double unixTimeStamp)
@@ -194,8 +192,7 @@ public class Utilities
 
     public static string GetResourcesFolder()
     {
-        string folderName = "xhdpi/";
-        return folderName;
+        return "xhdpi/";
     }
 
     public static bool IsSpriteValid(Image name)
