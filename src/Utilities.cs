@@ -195,9 +195,9 @@ public class Utilities
         return "xhdpi/";
     }
 
-    public static bool IsSpriteValid(Image name)
+    public static bool IsSpriteValid(Image image)
     {
-        if (name.IsActive())
+        if (image.IsActive())
         {
             return true;
         }
